@@ -21,6 +21,7 @@ namespace OCR_Application
         string TxtMemory;
         図面検索君.GlobalHotKey.HotKey hotKeyOCR;
         図面検索君.GlobalHotKey.HotKey hotKeyReOCR;
+        図面検索君.GlobalHotKey.HotKey hotKeyCopy;
         public MainWindow()
         {
             InitializeComponent();
@@ -29,11 +30,8 @@ namespace OCR_Application
             hotKeyOCR.HotKeyPush += new EventHandler(HotKeyOCR_HotKeyPush);
             hotKeyReOCR = new 図面検索君.GlobalHotKey.HotKey(図面検索君.GlobalHotKey.MOD_KEY.MOD_CONTROL | 図面検索君.GlobalHotKey.MOD_KEY.MOD_SHIFT,System.Windows.Forms.Keys.X);
             hotKeyReOCR.HotKeyPush += new EventHandler(HotKeyReOCR_HotKeyPush);
-            // From here the field holds the Ctrl+Shift+C hotkey, which copies the text box to the
-            // clipboard; the Ctrl+Shift+X instance keeps its handler but is no longer held by this
-            // field.
-            hotKeyReOCR = new 図面検索君.GlobalHotKey.HotKey(図面検索君.GlobalHotKey.MOD_KEY.MOD_CONTROL | 図面検索君.GlobalHotKey.MOD_KEY.MOD_SHIFT,System.Windows.Forms.Keys.C);
-            hotKeyReOCR.HotKeyPush += new EventHandler(HotKeyOcrClipBoadCopy);
+            hotKeyCopy = new 図面検索君.GlobalHotKey.HotKey(図面検索君.GlobalHotKey.MOD_KEY.MOD_CONTROL | 図面検索君.GlobalHotKey.MOD_KEY.MOD_SHIFT,System.Windows.Forms.Keys.C);
+            hotKeyCopy.HotKeyPush += new EventHandler(HotKeyOcrClipBoadCopy);
         }
 
         private void HotKeyOcrClipBoadCopy(object sender, EventArgs e)
@@ -246,9 +244,8 @@ namespace OCR_Application
         private void Window_Closing(object sender, System.ComponentModel.CancelEventArgs e)
         {
             hotKeyOCR.Dispose();
-            // This disposes only the instance currently held in the field, the Ctrl+Shift+C
-            // hotkey.
             hotKeyReOCR.Dispose();
+            hotKeyCopy.Dispose();
         }
     }
 }
