@@ -44,10 +44,12 @@ namespace OCR_Application
             // snipping window closes.
             App.Current.MainWindow.WindowState=WindowState.Minimized;
             var snippingWindow = new SnippingWindow();
-            snippingWindow.ShowDialog();
-            // This call is not awaited, so the window is restored before recognition ends and the
-            // text is appended afterwards.
-            pdf_convert_with_OCR();
+            if (snippingWindow.ShowDialog() == true)
+            {
+                // This call is not awaited, so the window is restored before recognition ends and the
+                // text is appended afterwards.
+                pdf_convert_with_OCR();
+            }
             App.Current.MainWindow.WindowState = WindowState.Normal;
         }
 
@@ -98,8 +100,10 @@ namespace OCR_Application
         {
             App.Current.MainWindow.WindowState = WindowState.Minimized;
             var snippingWindow = new SnippingWindow();
-            snippingWindow.ShowDialog();
-            pdf_convert_with_OCR();
+            if (snippingWindow.ShowDialog() == true)
+            {
+                pdf_convert_with_OCR();
+            }
             App.Current.MainWindow.WindowState = WindowState.Normal;
 
         }
@@ -131,6 +135,7 @@ namespace OCR_Application
             encoder.Frames.Add(BitmapFrame.Create(bmpConvert));
             MemoryStream ms = new MemoryStream();
             encoder.Save(ms);
+            ms.Position = 0;
             
             var stream = ms.AsRandomAccessStream();
 
@@ -144,6 +149,11 @@ namespace OCR_Application
 
             // Returns null when no Japanese recognizer is available on the system.
             var ocrEngine = OcrEngine.TryCreateFromLanguage(lang);
+            if (ocrEngine == null)
+            {
+                MessageBox.Show("日本語のOCR言語がインストールされていません。");
+                return;
+            }
             var ocrResult = await ocrEngine.RecognizeAsync(softwareBitmap);
 
             // Every whitespace run is removed, line breaks included; for example "日 本\r\n語"
@@ -199,7 +209,7 @@ namespace OCR_Application
 
                     int width = (int)(image.Width * per);
                     int height = (int)(image.Height * per);
-                    SolidBrush aBrush = new SolidBrush(System.Drawing.Color.Black);
+                    using SolidBrush aBrush = new SolidBrush(System.Drawing.Color.Black);
                     g.FillRectangle(aBrush, new RectangleF(0, 0, maxWidth, maxHeight));
                     g.DrawImage(image, 0,0, width, height);
                     //新しい画像ファイルに保存する

@@ -61,7 +61,7 @@ namespace OCR_Application
             }
             // Geometry1 is the dimmed overlay; the Exclude mode cuts Geometry2 out of it, so the
             // selected area shows undimmed.
-            ScreenArea.Geometry1 = new RectangleGeometry(new Rect(this.Left, this.Top, this.Width, this.Height));
+            ScreenArea.Geometry1 = new RectangleGeometry(new Rect(0, 0, this.Width, this.Height));
         }
 
         /// <summary>
@@ -169,6 +169,7 @@ namespace OCR_Application
                 // The name is always image.png, so each capture replaces the previous file.
                 bmp.Save(System.IO.Path.ChangeExtension(System.IO.Path.Combine(directoryPath, "image"), "png"), ImageFormat.Png);
             }
+            DialogResult = true;
         }
     }
 }
