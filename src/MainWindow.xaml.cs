@@ -198,8 +198,8 @@ namespace OCR_Application
                 int maxHeight = 1600;
                 //リサイズ
                 float per = Math.Min(
-                    (float)maxWidth / (float)image.Width,
-                    (float)maxHeight / (float)image.Height);
+                    (float)maxWidth / image.Width,
+                    (float)maxHeight / image.Height);
 
                 // The output is always 2560x1600, with the scaled image at the top left and black
                 // filling the rest.
