@@ -36,28 +36,28 @@ namespace OCR_Application
             this.Height = primaryScreen.Bounds.Height;
 
             // 接続されたすべてのスクリーンの解像度を取得
-            foreach (var i in System.Windows.Forms.Screen.AllScreens)
+            foreach (var screen in System.Windows.Forms.Screen.AllScreens)
             {
                 // 一番左のスクリーンの左端の位置を取得
-                if (this.Left > i.Bounds.Left)
+                if (this.Left > screen.Bounds.Left)
                 {
-                    this.Left = i.Bounds.Left;
+                    this.Left = screen.Bounds.Left;
                 }
 
                 // 一番上のスクリーンの上端の位置を取得
-                if (this.Top > i.Bounds.Top)
+                if (this.Top > screen.Bounds.Top)
                 {
-                    this.Top = i.Bounds.Top;
+                    this.Top = screen.Bounds.Top;
                 }
 
                 // 一番縦長のスクリーンの高さを取得
-                if (this.Height < i.Bounds.Height)
+                if (this.Height < screen.Bounds.Height)
                 {
-                    this.Height = i.Bounds.Height;
+                    this.Height = screen.Bounds.Height;
                 }
 
                 // 全てのスクリーンの解像度を足した値を取得
-                this.Width += i.Bounds.Width;
+                this.Width += screen.Bounds.Width;
             }
             // Geometry1 is the dimmed overlay; the Exclude mode cuts Geometry2 out of it, so the
             // selected area shows undimmed.
